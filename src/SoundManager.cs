@@ -13,10 +13,11 @@ public class SoundManager : MonoBehaviour
 	/// Loop flags are read by the same index as bgmtrack, so the track index must be below both
 	/// array lengths.
 	/// </summary>
-	public bool[] bgmloopf = new bool[4] {
+	public bool[] bgmloopf = new bool[5] {
 		true,
 		true,
 		true,
+		false,
 		false
 	};
 
