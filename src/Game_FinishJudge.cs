@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// Drives the round flow. gamef: 0 countdown, 1 playing, 2 round cleared, 3 game over or match
 /// result. gamem 0 is the ten-round mode; any other value is the online match.
 /// </summary>
-public class Game_FinishJudge : Photon.MonoBehaviour {
+public class Game_FinishJudge : Photon.MonoBehaviour, IPunObservable {
 	[SerializeField] public static int gamem = 0;
 	public static int gamef = 0;
 	public static int stage = 0;
@@ -347,7 +347,7 @@ public class Game_FinishJudge : Photon.MonoBehaviour {
 
 
 	//オンライン通信用
-	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info){
+	public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info){
 		//送信の処理
 		if (stream.isWriting) {
 			// Write and read order must match: gamef, timer, cdown, pbc. pbn is not sent here; the

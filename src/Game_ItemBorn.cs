@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //落ちてくるエサや毒を生成するためのもの
-public class Game_ItemBorn : Photon.MonoBehaviour {
+public class Game_ItemBorn : Photon.MonoBehaviour, IPunObservable {
 	/// <summary>
 	/// Each table has one entry per round, indexed by stage 0 to 9; the match uses entry 9. b_timer
 	/// is in seconds and b_mscore is the catch target.
@@ -57,7 +57,7 @@ public class Game_ItemBorn : Photon.MonoBehaviour {
 	}
 
 	//オンライン通信用
-	void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info){
+	public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info){
 		//送信の処理
 		if (stream.isWriting) {
 			// Syncs the spawn timer and last x so the other clients follow the sender's spawn

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Drives one player character; in single-player (gamem 0) it is always local, online only the
 /// owner whose tag matches its player number moves it.
 /// </summary>
-public class Game_MyCtrl : Photon.MonoBehaviour
+public class Game_MyCtrl : Photon.MonoBehaviour, IPunObservable
 {
 	public int score;
 	public float myx;
@@ -220,7 +220,7 @@ public class Game_MyCtrl : Photon.MonoBehaviour
 	}
 
 	//通信関係
-	private void OnPhotonSerializeView (PhotonStream stream, PhotonMessageInfo info)
+	public void OnPhotonSerializeView (PhotonStream stream, PhotonMessageInfo info)
 	{
 		// Send and receive order must match: score first, then myd.
 		if (stream.isWriting) {

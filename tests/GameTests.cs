@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // job 7: the ten-round game (gamem 0)
+[Collection ("server")]
 public class GameTests
 {
 	// from the title into round 1, up to the first frame of play

@@ -41,6 +41,18 @@ public static class Play
 		}
 	}
 
+	// steps frames, a millisecond apart, until what another process sends has come (ten seconds at most)
+	public static void Until (Func<bool> done)
+	{
+		bool ok = done ();
+		for (int i = 0; i < 10000 && !ok; i++) {
+			Engine.Step ();
+			System.Threading.Thread.Sleep (1);
+			ok = done ();
+		}
+		Assert.True (ok);
+	}
+
 	// what was printed since the last call
 	public static string Heard ()
 	{

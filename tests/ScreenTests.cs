@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // jobs 1-6: the screens without network
+[Collection ("server")]
 public class ScreenTests
 {
 	[Fact]
@@ -61,8 +62,9 @@ public class ScreenTests
 	[Fact]
 	public void TitleMusicPlaysOnceAcrossScenes ()
 	{
-		GameObject.all.Clear ();
 		Play.Start ("title");
+		Play.Get<SoundManager> ("SoundManager").bgmStop ();
+		Play.Heard ();
 		Play.Do ("wait 2");
 		Assert.Contains ("♪ bgm_0 (loop)", Play.Heard ());
 		Play.Do ("click Button_Manual", "wait 120", "click 0 0", "wait 60");
