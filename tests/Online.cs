@@ -1,9 +1,11 @@
 // The server stand-in for all the tests (the game may go online in any), on a free loopback port,
-// stopped when they end; and a
-// bare client that speaks its line protocol, standing for another player.
+// stopped when they end; and the other players.
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 
 [CollectionDefinition ("server")]
@@ -28,29 +30,55 @@ public class ServerFixture : IDisposable
 	}
 }
 
-public class Peer : IDisposable
+// another player: a bare client speaking the server's line protocol, or a second game, the built
+// host in its own process; what it says is read line by line
+public class Other : IDisposable
 {
-	TcpClient tcp;
-	StreamReader r;
-	StreamWriter w;
+	BlockingCollection<string> lines = new BlockingCollection<string> ();
+	TextWriter w;
+	Action end;
 
-	public Peer (int port)
+	Other (TextReader r, TextWriter w, Action end)
 	{
-		tcp = new TcpClient ("127.0.0.1", port);
-		r = new StreamReader (tcp.GetStream ());
-		w = new StreamWriter (tcp.GetStream ()) { AutoFlush = true };
+		this.w = w;
+		this.end = end;
+		new Thread (() => {
+			try {
+				for (string line; (line = r.ReadLine ()) != null;) {
+					lines.Add (line);
+				}
+			} catch (Exception e) when (e is IOException || e is ObjectDisposedException) {
+			}
+		}) { IsBackground = true }.Start ();
 	}
 
-	public void Send (string line)
+	public static Other Peer (int port)
 	{
-		w.WriteLine (line);
+		TcpClient tcp = new TcpClient ("127.0.0.1", port);
+		return new Other (new StreamReader (tcp.GetStream ()), new StreamWriter (tcp.GetStream ()) { AutoFlush = true }, tcp.Close);
 	}
 
-	// the next line that starts so, within ten seconds
+	public static Other Game (int port)
+	{
+		ProcessStartInfo si = new ProcessStartInfo ("dotnet", "\"" + typeof (Program).Assembly.Location + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
+		si.Environment ["PHOTON_SERVER"] = "127.0.0.1:" + port;
+		Process p = Process.Start (si);
+		return new Other (p.StandardOutput, p.StandardInput, () => p.Kill ());
+	}
+
+	public void Send (params string[] commands)
+	{
+		foreach (string c in commands) {
+			w.WriteLine (c);
+		}
+		w.Flush ();
+	}
+
+	// the next line that starts so, within twenty seconds
 	public string Next (string start)
 	{
-		tcp.ReceiveTimeout = 10000;
-		for (string line; (line = r.ReadLine ()) != null;) {
+		string line;
+		while (lines.TryTake (out line, 20000)) {
 			if (line.StartsWith (start)) {
 				return line;
 			}
@@ -60,6 +88,6 @@ public class Peer : IDisposable
 
 	public void Dispose ()
 	{
-		tcp.Close ();
+		end ();
 	}
 }

@@ -14,7 +14,7 @@ public class OnlineTests
 		port = f.port;
 	}
 
-	static void ToRoom (string button)
+	public static void ToRoom (string button)
 	{
 		Play.Start ("title");
 		Play.Do ("click Button_GameII", "wait 106");
@@ -50,7 +50,7 @@ public class OnlineTests
 		string look = Play.Look ();
 		Assert.Contains ("MCount (0.00, 0.10) 参加人数 : 1/4人", look);
 		Assert.Contains ("「アカ」", look);
-		using (Peer guest = new Peer (port)) {
+		using (Other guest = Other.Peer (port)) {
 			guest.Send ("J\tROOM1");
 			Assert.Equal ("Y\t0\t2\t4\t1,2", guest.Next ("Y"));
 			Play.Until (() => Play.Get<Text> ("MCount").text == "参加人数 : 2/4人");
@@ -67,7 +67,7 @@ public class OnlineTests
 	[Fact]
 	public void GuestJoinsWaitsAndIsSentBackWhenTheHostLeaves ()
 	{
-		using (Peer host = new Peer (port)) {
+		using (Other host = Other.Peer (port)) {
 			host.Send ("C\tROOM2\t4");
 			host.Next ("Y");
 			ToRoom ("Button_Not1P");
@@ -90,7 +90,7 @@ public class OnlineTests
 	[Fact]
 	public void TakenNameBeepsAndHostLeavingGoesToSelect ()
 	{
-		using (Peer other = new Peer (port)) {
+		using (Other other = Other.Peer (port)) {
 			other.Send ("C\tROOM3\t4");
 			other.Next ("Y");
 			ToRoom ("Button_1P");

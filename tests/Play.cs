@@ -53,6 +53,19 @@ public static class Play
 		Assert.True (ok);
 	}
 
+	// steps frames at 60 a second, as another game runs
+	public static void Real (int frames)
+	{
+		System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew ();
+		for (int i = 1; i <= frames; i++) {
+			Engine.Step ();
+			int ahead = (int)(i * 1000 / 60 - sw.ElapsedMilliseconds);
+			if (ahead > 0) {
+				System.Threading.Thread.Sleep (ahead);
+			}
+		}
+	}
+
 	// what was printed since the last call
 	public static string Heard ()
 	{
