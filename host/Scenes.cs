@@ -176,6 +176,7 @@ public static class Scenes
 		Label ("CharParent_CountD", 0, 0);
 		Txt ("Mission", 0, 0.4f);
 
+		string[] pose = { "stand", "walk", "hurt", "joy", "sad" };
 		GameObject g = Obj ("ItemParent", 0, 0);
 		g.AddComponent<PhotonView> ().viewID = 3;
 		g.GetComponent<PhotonView> ().ObservedComponents.Add (g.AddComponent<Game_ItemBorn> ());
@@ -189,7 +190,6 @@ public static class Scenes
 			Game_MyCtrl my = g.AddComponent<Game_MyCtrl> ();
 			pv.ObservedComponents.Add (my);
 			my.Chr = new Sprite[5];
-			string[] pose = { "stand", "walk", "hurt", "joy", "sad" };
 			for (int k = 0; k < 5; k++) {
 				my.Chr [k] = new Sprite ("my" + i + "_" + pose [k]);
 			}
