@@ -94,6 +94,12 @@ public static class Program
 		return 0;
 	}
 
+	// the text a CharParent's chips show: each chip's glyph, blank where it shows none
+	public static string Chips (Transform parent)
+	{
+		return string.Concat (parent.Cast<Transform> ().Select (k => k.GetComponent<SpriteRenderer> ().sprite?.name ?? " "));
+	}
+
 	// each active object that shows something: its position, then its text or sprite and colour
 	public static void Look ()
 	{
@@ -102,7 +108,7 @@ public static class Program
 			SpriteRenderer sr = g.GetComponent<SpriteRenderer> ();
 			string shown = g.GetComponent<Text> ()?.text ?? g.GetComponent<InputField> ()?.text;
 			if (g.GetComponent<CharParent> () != null && g.transform.childCount > 0) {
-				shown = string.Concat (g.transform.Cast<Transform> ().Select (k => k.GetComponent<SpriteRenderer> ().sprite?.name ?? " "));
+				shown = Chips (g.transform);
 				sr = g.transform.GetChild (0).GetComponent<SpriteRenderer> ();
 			} else if (shown == null && sr != null && sr.sprite != null) {
 				shown = "[" + sr.sprite.name + "]";

@@ -22,9 +22,10 @@ public static class Scenes
 		string glyphs = (string)typeof (CharParent).GetField ("_decode", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
 		GameObject chip = new GameObject ("CharChip");
 		chip.AddComponent<SpriteRenderer> ();
-		chip.AddComponent<CharChip> ().Chr = new Sprite[glyphs.Length];
+		CharChip cc = chip.AddComponent<CharChip> ();
+		cc.Chr = new Sprite[glyphs.Length];
 		for (int i = 0; i < glyphs.Length; i++) {
-			chip.GetComponent<CharChip> ().Chr [i] = new Sprite (glyphs [i].ToString ());
+			cc.Chr [i] = new Sprite (glyphs [i].ToString ());
 		}
 		Resources.Add ("Prefabs/CharChip", chip);
 

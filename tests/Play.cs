@@ -2,7 +2,6 @@
 // stepped at once instead of 60 a second. What the game prints is collected for the tests.
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -84,7 +83,7 @@ public static class Play
 	// the text a CharParent's chips show
 	public static string Chips (string name)
 	{
-		return string.Concat (GameObject.Find (name).transform.Cast<Transform> ().Select (k => k.GetComponent<SpriteRenderer> ().sprite?.name ?? " "));
+		return Program.Chips (GameObject.Find (name).transform);
 	}
 
 	public static T Get<T> (string name)
