@@ -181,8 +181,7 @@ public class Game_FinishJudge : Photon.MonoBehaviour, IPunObservable {
 					pbn = -1;
 					pbc = 105;
 					gamef = 2;
-				}
-				if (timer <= 0) {
+				} else if (timer <= 0) {
 					GameObject.Find ("CharParent_CountD").transform.position = new Vector3 (-0.64f, 0.32f, 0);
 					GameObject.Find ("CharParent_CountD").GetComponent<CharParent> ().SetText ("GAME OVER", 0.75f, 0, 0.75f);
 					btObj [2].SetActive (true);

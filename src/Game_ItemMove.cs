@@ -75,7 +75,7 @@ public class Game_ItemMove : Photon.MonoBehaviour {
 		}
 	}
 	void OnTriggerStay2D(Collider2D col){
-		if (Game_FinishJudge.gamef == 1) {
+		if (Game_FinishJudge.gamef == 1 && !itg) {
 			if (col.gameObject.tag == "My_0" || col.gameObject.tag == "My_1" || col.gameObject.tag == "My_2" || col.gameObject.tag == "My_3") {
 				if (col.gameObject.tag == "My_0") {
 					if (itn == 0) {

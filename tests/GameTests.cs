@@ -43,6 +43,12 @@ public class GameTests
 		Play.Do ("wait 40");
 		Assert.Equal ("♪ se_0\n♪ se_0\n♪ se_0\n♪ se_1\n♪ bgm_1 (loop)\n", Play.Heard ());
 		Assert.Equal ("40", Play.Chips ("CharParent_Timer"));
+		// two physics steps before the item's next Update: the catch counts once
+		Play.Do ("wait 90");
+		Game_ItemMove first = Object.FindObjectsOfType<Game_ItemMove> ().Single ();
+		first.Call ("OnTriggerStay2D", Play.Get<Collider2D> ("My_0"));
+		first.Call ("OnTriggerStay2D", Play.Get<Collider2D> ("My_0"));
+		Assert.Equal ("001/010", Play.Chips ("CharParent_Score"));
 		Steer (0, () => Game_FinishJudge.gamef != 1);
 		Assert.Equal (2, Game_FinishJudge.gamef);
 		Assert.Equal ("010/010", Play.Chips ("CharParent_Score"));
@@ -102,12 +108,15 @@ public class GameTests
 	{
 		ToPlay ();
 		Game_FinishJudge.stage = 9;
+		// the last catch comes as time runs out: the clear stands
+		Game_FinishJudge.timer = 1;
 		Play.Get<Game_MyCtrl> ("My_0").SSet (10, false);
 		Play.Do ("wait 1");
 		Assert.Equal (2, Game_FinishJudge.gamef);
 		Assert.Equal ("ALL ROUND CLEAR !!", Play.Chips ("CharParent_CountD"));
 		Assert.Contains ("♪ bgm_4\n", Play.Heard ());
 		Assert.Null (GameObject.Find ("button_next"));
+		Assert.Null (GameObject.Find ("button_retry"));
 		Play.Do ("click button_back", "wait 105");
 		Assert.Equal ("title", SceneManager.GetActiveScene ().name);
 	}
