@@ -227,7 +227,7 @@ public class Game_FinishJudge : Photon.MonoBehaviour, IPunObservable {
 		} else if (gamef == 2) {
 			if (pbn == -1) {
 				if (Input.GetMouseButtonDown (0)) {
-					tp = (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+					tp = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 					col = Physics2D.OverlapPoint (tp);
 					if (col != null) {
 						// Button_Next goes on to the next round (pbn 0); Button_OK leads to the
@@ -277,7 +277,7 @@ public class Game_FinishJudge : Photon.MonoBehaviour, IPunObservable {
 		} else if (gamef == 3) {
 			if (pbn == -1) {
 				if (Input.GetMouseButtonDown (0)) {
-					tp = (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+					tp = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 					col = Physics2D.OverlapPoint (tp);
 					if (col != null) {
 						if (col.gameObject.tag == "Button_Retry") {

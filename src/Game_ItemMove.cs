@@ -52,7 +52,7 @@ public class Game_ItemMove : Photon.MonoBehaviour {
 		ity = 124;
 		// Per-frame speed is speedl plus a quarter of an integer from 0 to speedr-1. Round 9 (1
 		// and 15) gives 1.0 to 4.5.
-		its = (float)Random.Range (0, Game_ItemBorn.speedr) / 4f + Game_ItemBorn.speedl;
+		its = Random.Range (0, Game_ItemBorn.speedr) / 4f + Game_ItemBorn.speedl;
 		itg = false;
 		itSR.sprite = Chr [itn];
 		transform.position = new Vector3 (itx * 0.01f, ity * 0.01f, 0);
