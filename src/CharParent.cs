@@ -19,18 +19,14 @@ public class CharParent : MonoBehaviour {
 			if (num < transform.childCount) {
 				go = transform.GetChild (num).gameObject;
 			} else {
-				GameObject prefab = Resources.Load ("Prefabs/CharChip") as GameObject;
-				// New chips sit 0.08 apart, so the fourth (num 3) lands at x 0.24.
-				Vector3 pos = new Vector3 (num * 0.01f * 8, 0, 0);
-				go = GameObject.Instantiate (prefab);
+				go = GameObject.Instantiate (Resources.Load ("Prefabs/CharChip") as GameObject);
 				go.transform.parent = transform;
-				go.transform.localPosition = pos;
+				// New chips sit 0.08 apart, so the fourth (num 3) lands at x 0.24.
+				go.transform.localPosition = new Vector3 (num * 0.01f * 8, 0, 0);
 				go.transform.localScale = new Vector3 (0.01f, 0.01f, 0.01f);
 			}
 			// Characters not in _decode give -1, which SetChar receives unchanged.
-			int charid = _decode.IndexOf (ct);
-			CharChip charchip = go.GetComponent<CharChip> ();
-			charchip.SetChar (charid);
+			go.GetComponent<CharChip> ().SetChar (_decode.IndexOf (ct));
 			go.GetComponent<SpriteRenderer> ().color = new Color (tr, tg, tb, 1);
 			num++;
 		}
