@@ -137,8 +137,8 @@ public class Game_MyCtrl : Photon.MonoBehaviour, IPunObservable
 
 		//スコア獲得後
 		else if (Game_FinishJudge.gamef == 3) {
+			// Online, only players holding the top score show sprite 3; ties all count as top.
 			if (Game_FinishJudge.gamem == 0) {
-				// Online, only players holding the top score show sprite 3; ties all count as top.
 				mySR.sprite = Chr [4];
 			} else if (score == GameObject.Find ("backg_0").GetComponent<Game_FinishJudge> ().MaxSGet ()) {
 				//キャラ表現設定
@@ -158,10 +158,10 @@ public class Game_MyCtrl : Photon.MonoBehaviour, IPunObservable
 
 		//情報リセット
 		myvx = 0f;
-		// Tags outside My_0..My_3 keep the previous myx.
 		myd = 0;
 		anic = 0;
 
+		// Tags outside My_0..My_3 keep the previous myx.
 		if (gameObject.tag == "My_0") {
 			//座標補正
 			myx = -50f;
@@ -195,7 +195,6 @@ public class Game_MyCtrl : Photon.MonoBehaviour, IPunObservable
 	//スコア取得
 	public int SGet ()
 	{
-		// Scores are shown with at least three digits, e.g. 7 as "007".
 		return score;
 	}
 
@@ -210,6 +209,7 @@ public class Game_MyCtrl : Photon.MonoBehaviour, IPunObservable
 		}
 
 		//画面スコア変更
+		// Scores are shown with at least three digits, e.g. 7 as "007".
 		charPS.SetText (score.ToString ("D3"), 1f, 1f, 1f);
 	}
 
