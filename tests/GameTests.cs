@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// job 7: the ten-round game (gamem 0)
+// The ten-round game (gamem 0)
 [Collection ("server")]
 public class GameTests
 {

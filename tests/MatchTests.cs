@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// job 10: the VS match between two games
+// The VS match between two games
 [Collection ("server")]
 public class MatchTests
 {

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// jobs 8 and 9: online select and the room, through the server stand-in
+// Online select and the room, through the server stand-in
 [Collection ("server")]
 public class OnlineTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// jobs 1-6: the screens without network
+// The screens without network
 [Collection ("server")]
 public class ScreenTests
 {
